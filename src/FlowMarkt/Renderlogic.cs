@@ -465,6 +465,7 @@ namespace FlowMarkt
             if (!success)
             {
                 Console.WriteLine("Could not load file");
+                doRender = true;
                 return;
             }
             int pcX  = flow.createChannelGeometry(0);
