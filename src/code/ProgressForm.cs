@@ -35,6 +35,7 @@ namespace FlowMarkt
             m_instance.lblMsg.Text = text;
             Thread t = new Thread(_showinstance);
             t.Start();
+            while (!m_instance.IsHandleCreated) Thread.Sleep(1);
         }
 
         public static void SetProgress(int percent)
