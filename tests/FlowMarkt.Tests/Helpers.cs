@@ -85,11 +85,6 @@ namespace FlowMarkt.Tests
             return (T)type.GetField(name, Any).GetValue(owner is Type ? null : owner);
         }
 
-        public static void set(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, Any).SetValue(owner, value);
-        }
-
         /// <summary>
         /// Raises a mouse event on a control as the mouse would (OnMouseDown, OnMouseMove, ...).
         /// </summary>
