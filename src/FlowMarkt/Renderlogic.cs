@@ -633,6 +633,8 @@ namespace FlowMarkt
             gl.glMatrixMode(GL.GL_MODELVIEW);
             gl.glPushMatrix();
             gl.glLoadIdentity();
+            float[] pos = getDataPosXY(); //stream lines span [-aspect/2, aspect/2] x [-0.5, 0.5]
+            gl.glScalef(2 * pos[1], 2 * pos[1], 1f);
 
             drawStreamlineGlyphs(glyphTex, sl, glyphSize);
             
@@ -646,6 +648,8 @@ namespace FlowMarkt
             gl.glMatrixMode(GL.GL_MODELVIEW);
             gl.glPushMatrix();
             gl.glLoadIdentity();
+            float[] pos = getDataPosXY(); //stream lines span [-aspect/2, aspect/2] x [-0.5, 0.5]
+            gl.glScalef(2 * pos[1], 2 * pos[1], 1f);
 
             gl.glLineWidth(streamlineWidth);
             if (sl != null)

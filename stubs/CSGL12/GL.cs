@@ -97,6 +97,7 @@ namespace CSGL12
             [DllImport(Lib)] public static extern void glOrtho(double left, double right, double bottom, double top, double near, double far);
             [DllImport(Lib)] public static extern void glPopMatrix();
             [DllImport(Lib)] public static extern void glPushMatrix();
+            [DllImport(Lib)] public static extern void glScalef(float x, float y, float z);
             [DllImport(Lib)] public static extern void glShaderSourceARB(int shader, int count, string[] source, int[] length);
             [DllImport(Lib)] public static extern void glTexCoord2f(float s, float t);
             [DllImport(Lib)] public static extern void glTexEnvi(int target, int pname, int param);
@@ -146,6 +147,7 @@ namespace CSGL12
         public void glOrtho(double left, double right, double bottom, double top, double near, double far) { Native.glOrtho(left, right, bottom, top, near, far); }
         public void glPopMatrix() { Native.glPopMatrix(); }
         public void glPushMatrix() { Native.glPushMatrix(); }
+        public void glScalef(float x, float y, float z) { Native.glScalef(x, y, z); }
         public void glShaderSourceARB(int shader, int count, string[] source, int[] length) { Native.glShaderSourceARB(shader, count, source, length); }
         public void glTexCoord2f(float s, float t) { Native.glTexCoord2f(s, t); }
         public void glTexEnvi(int target, int pname, int param) { Native.glTexEnvi(target, pname, param); }

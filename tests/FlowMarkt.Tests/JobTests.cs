@@ -132,6 +132,32 @@ namespace FlowMarkt.Tests
         }
 
         [Fact]
+        public void streamLinesOfADataSetWiderThanTheWindowLieInsideItsPicture()
+        {
+            using (RunningProgram program = new RunningProgram())
+            {
+                float[] xs = Enumerable.Range(0, 20).Select(i => i / 19f * 2f + (i % 2 == 1 ? -0.08f : 0f)).ToArray();
+                float[] ys = Enumerable.Range(0, 15).Select(j => j / 14f).ToArray();
+                program.Renderlogic.loadData(DataSet.write(xs, ys, 0, (x, y) => new float[] { -(y - 0.5f), x - 1f, 0f }), 256);
+                program.layer(2, true);
+                Rectangle picture = program.screen().drawn();
+                picture.Inflate(2, 2);
+                program.layer(2, false);
+                program.layer(1, true);
+                Shot lines = program.screen();
+                int inside = 0, outside = 0;
+                for (int y = 0; y < lines.Height; y++)
+                    for (int x = 0; x < lines.Width; x++)
+                        if (!Shot.white(lines.at(x, y)))
+                        {
+                            if (picture.Contains(x, y)) inside++; else outside++;
+                        }
+                Assert.True(inside > 1000);
+                Assert.Equal(0, outside);
+            }
+        }
+
+        [Fact]
         public void velocityMagnitudeIsDrawnThroughItsTransferFunction()
         {
             using (RunningProgram program = new RunningProgram())
