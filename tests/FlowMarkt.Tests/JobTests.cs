@@ -145,15 +145,8 @@ namespace FlowMarkt.Tests
                 program.layer(2, false);
                 program.layer(1, true);
                 Shot lines = program.screen();
-                int inside = 0, outside = 0;
-                for (int y = 0; y < lines.Height; y++)
-                    for (int x = 0; x < lines.Width; x++)
-                        if (!Shot.white(lines.at(x, y)))
-                        {
-                            if (picture.Contains(x, y)) inside++; else outside++;
-                        }
-                Assert.True(inside > 1000);
-                Assert.Equal(0, outside);
+                Assert.True(lines.count(c => !Shot.white(c)) > 1000);
+                Assert.True(picture.Contains(lines.drawn()), lines.drawn() + " lies outside " + picture);
             }
         }
 
