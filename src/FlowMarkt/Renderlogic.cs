@@ -636,7 +636,7 @@ namespace FlowMarkt
             float[] pos = getDataPosXY(); //stream lines span [-aspect/2, aspect/2] x [-0.5, 0.5]
             gl.glScalef(2 * pos[1], 2 * pos[1], 1f);
 
-            drawStreamlineGlyphs(glyphTex, sl, glyphSize);
+            drawStreamlineGlyphs(glyphTex, sl, glyphSize * 2 * pos[1]); //glyphs shrink with their segments
             
             gl.glPopMatrix();
         }

@@ -147,6 +147,11 @@ namespace FlowMarkt.Tests
                 Shot lines = program.screen();
                 Assert.True(lines.count(c => !Shot.white(c)) > 1000);
                 Assert.True(picture.Contains(lines.drawn()), lines.drawn() + " lies outside " + picture);
+
+                Reach.field<ComboBox>(program.Settings.StreamLinesSettings, "cbDisplayMode").SelectedIndex = (int)SettingsStreamLines.DisplayMode.GlyphMapping;
+                Rectangle glyphs = program.screen().drawn();
+                picture.Inflate(4, 4); //a glyph at the edge reaches past it by half its size
+                Assert.True(picture.Contains(glyphs), glyphs + " lies outside " + picture);
             }
         }
 
