@@ -206,12 +206,22 @@ namespace FlowMarkt.Tests
     /// </summary>
     internal static class DataSet
     {
+        /// <summary>one folder for the run's data sets, removed when the test run ends</summary>
+        static readonly string folder = createFolder();
+
+        static string createFolder()
+        {
+            string path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flowmarkt-" + Guid.NewGuid().ToString("N"))).FullName;
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(path, true);
+            return path;
+        }
+
         /// <param name="xs">x of each grid column</param>
         /// <param name="ys">y of each grid row</param>
         /// <param name="vertex">vx, vy, vz and the extra channels at (x, y)</param>
         public static string write(float[] xs, float[] ys, int channels, Func<float, float, float[]> vertex, int dimZ = 1)
         {
-            string baseName = Path.Combine(Path.GetTempPath(), "flowmarkt-" + Guid.NewGuid().ToString("N"));
+            string baseName = Path.Combine(folder, Guid.NewGuid().ToString("N"));
             string header = ("SN4DB " + xs.Length + " " + ys.Length + " " + dimZ + " " + channels + " 1 0").PadRight(40, '\0');
             using (BinaryWriter gri = new BinaryWriter(File.Create(baseName + ".gri")))
             using (BinaryWriter dat = new BinaryWriter(File.Create(baseName + ".00000.dat")))
