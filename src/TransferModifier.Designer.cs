@@ -477,6 +477,7 @@ namespace FlowMarkt {
                 last = cur;
                 first = false;
             }
+            lpen.Dispose();
 
             int radius = getDrawDotSize(picHist);
             radius = Math.Max(Math.Min(radius, 14), 6);
@@ -495,10 +496,12 @@ namespace FlowMarkt {
                     rect.Y = 0;
                 if (rect.Y + rect.Height >= picHist.Height)
                     rect.Y = picHist.Height - rect.Height - 1;
-                g.FillRectangle(new SolidBrush(dotCol), rect);
+                using (SolidBrush brush = new SolidBrush(dotCol))
+                    g.FillRectangle(brush, rect);
                 if (transp.isSelected(pair.Key))
                     dotCol = Color.Blue;
-                g.DrawRectangle(new Pen(dotCol), rect);
+                using (Pen pen = new Pen(dotCol))
+                    g.DrawRectangle(pen, rect);
             }
         }
 
@@ -582,6 +585,8 @@ namespace FlowMarkt {
                         g.FillRectangle(br2, j, i, blockSize, blockSize);
                 }
             }
+            br1.Dispose();
+            br2.Dispose();
 
 
             SortedList<double, Color> tfdata = transp.getTransferData();
@@ -596,10 +601,12 @@ namespace FlowMarkt {
                 {
                     double rel = (double)(i - fromInt) / (toInt - fromInt);
                     var res = linBlendCol(((KeyValuePair<double, Color>)last).Value, pair.Value, rel);
-                    g.DrawLine(new Pen(res), i, 0, i, height - 1);
+                    using (Pen pen = new Pen(res))
+                        g.DrawLine(pen, i, 0, i, height - 1);
                 }
                 if (pair.Key == 1)
-                    g.DrawLine(new Pen(pair.Value), width - 1, 0, width - 1, height - 1);
+                    using (Pen pen = new Pen(pair.Value))
+                        g.DrawLine(pen, width - 1, 0, width - 1, height - 1);
             }
                 last = pair;
         }
@@ -622,22 +629,31 @@ namespace FlowMarkt {
                 TransferPicker picker = new TransferPicker();
                 SortedList<double, Color> tfdata = picker.getTransferData();
                 tfdata.Clear();
-                FileStream fs = new FileStream(fileDlg.FileName, FileMode.Open);
-                byte[] len = new byte[4];
-                fs.Read(len, 0, len.Length);
-                int itemCount = BitConverter.ToInt32(len, 0);
-                for (int i = 0; i < itemCount; i++)
+                try
                 {
-                    byte[] valAsDouble = new byte[8];
-                    fs.Read(valAsDouble, 0, valAsDouble.Length);
-                    double val = BitConverter.ToDouble(valAsDouble, 0);
-                    byte[] col = new byte[4];
-                    fs.Read(col, 0, col.Length);
-                    tfdata.Add(val, Color.FromArgb(col[0], col[1], col[2], col[3]));
+                    using (FileStream fs = new FileStream(fileDlg.FileName, FileMode.Open))
+                    {
+                        byte[] len = new byte[4];
+                        fs.Read(len, 0, len.Length);
+                        int itemCount = BitConverter.ToInt32(len, 0);
+                        for (int i = 0; i < itemCount; i++)
+                        {
+                            byte[] valAsDouble = new byte[8];
+                            fs.Read(valAsDouble, 0, valAsDouble.Length);
+                            double val = BitConverter.ToDouble(valAsDouble, 0);
+                            byte[] col = new byte[4];
+                            fs.Read(col, 0, col.Length);
+                            tfdata.Add(val, Color.FromArgb(col[0], col[1], col[2], col[3]));
+                        }
+                    }
+                    transp = picker;
+                    OnTransferChanged();
                 }
-                fs.Close();
-                transp = picker;
-                OnTransferChanged();
+                catch (ArgumentException)
+                {
+                    // eine abgeschnittene Datei liefert Nullen, also doppelte Positionen
+                    MessageBox.Show("The file holds no valid transfer function", "Invalid file", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
             }
             fileDlg.Dispose();
         }
@@ -657,19 +673,19 @@ namespace FlowMarkt {
             {
                 SortedList<double, Color> tfdata = transp.getTransferData();
                 byte[] len = BitConverter.GetBytes(tfdata.Count);
-                FileStream fs = new FileStream(saveDlg.FileName, FileMode.Create);
-                fs.Write(len, 0, len.Length);
-                foreach (var pair in tfdata)
+                using (FileStream fs = new FileStream(saveDlg.FileName, FileMode.Create))
                 {
-                    byte[] keyBytes = BitConverter.GetBytes(pair.Key);
-                    fs.Write(keyBytes, 0, keyBytes.Length);
-                    fs.WriteByte(pair.Value.A);
-                    fs.WriteByte(pair.Value.R);
-                    fs.WriteByte(pair.Value.G);
-                    fs.WriteByte(pair.Value.B);
+                    fs.Write(len, 0, len.Length);
+                    foreach (var pair in tfdata)
+                    {
+                        byte[] keyBytes = BitConverter.GetBytes(pair.Key);
+                        fs.Write(keyBytes, 0, keyBytes.Length);
+                        fs.WriteByte(pair.Value.A);
+                        fs.WriteByte(pair.Value.R);
+                        fs.WriteByte(pair.Value.G);
+                        fs.WriteByte(pair.Value.B);
+                    }
                 }
-                fs.Close();
-                fs.Dispose();
             }
             saveDlg.Dispose();
         }

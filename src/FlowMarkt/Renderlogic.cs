@@ -332,9 +332,6 @@ namespace FlowMarkt
             //flow data texture
             velocityTex = new Texture2Drgb(gl);
             loadVelocityTex();
-            dataAspectRatio = (float)velocityTex.Width / (float)velocityTex.Height;
-            dataWidth = velocityTex.Width;
-            dataHeight = velocityTex.Height;
             //velocity magnitude texture
             velocityMagTex = new Texture2DFloat(gl);
             loadVelocityMagTex();
@@ -352,6 +349,9 @@ namespace FlowMarkt
                 //debug: streamlines
                 loadStreamlines();
             }
+            dataAspectRatio = (float)velocityTex.Width / (float)velocityTex.Height;
+            dataWidth = velocityTex.Width;
+            dataHeight = velocityTex.Height;
             //arrow plot
             arrowTex = new Texture2Drgba(gl);
             loadArrowTex();
@@ -461,7 +461,15 @@ namespace FlowMarkt
             dataResolution = maxSamples;
             FlowData flow = new FlowData();
             //load data
-            bool success = flow.loadDataset(filename);
+            bool success = false;
+            try
+            {
+                success = flow.loadDataset(filename);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
             if (!success)
             {
                 Console.WriteLine("Could not load file");
@@ -471,6 +479,12 @@ namespace FlowMarkt
             int pcX  = flow.createChannelGeometry(0);
             int pcY  = flow.createChannelGeometry(1);
             int vector = flow.createChannelVectorLength(0, 1, 2);
+            if (vector < 0)
+            {
+                Console.WriteLine("Could not load file");
+                doRender = true;
+                return;
+            }
 
             Console.WriteLine(flow.getChannel(vector).getValueNormPos(new Vec3(0.5f, 0.5f)));
             Console.ReadLine();
@@ -785,8 +799,8 @@ namespace FlowMarkt
         private void drawPointSprites(Texture2D tex, Vec3 minPos, Vec3 maxPos, int xRes, int yRes, float size)
         {
 
-            gl.glDisable(GL.GL_DEPTH_TEST);
             if (!arrowPlotShader.Vaild) return;
+            gl.glDisable(GL.GL_DEPTH_TEST);
 
             float x = minPos[0] + arrowPlotBorder;
             float y = minPos[1] + arrowPlotBorder;
@@ -848,8 +862,8 @@ namespace FlowMarkt
         }
         private void drawStreamlineGlyphs(Texture2D tex, Streamlines streamlines, float size)
         {
-            gl.glDisable(GL.GL_DEPTH_TEST);
             if (!glyphPlotShader.Vaild) return;
+            gl.glDisable(GL.GL_DEPTH_TEST);
             glyphPlotShader.bind();
             int tex2DTex = glyphPlotShader.getUniformLocation("glyphTex");
             gl.glUniform1i(tex2DTex, tex.TextureUnit);

@@ -66,8 +66,10 @@ namespace FlowMarkt
 			header=new string(filereader.ReadChars(40));
 
 			// evaluate header
-			if(!geometry.readFromFile(header,filereader))
+			if(!geometry.readFromFile(header,filereader)) {
+				filereader.Close();
 				return false;
+			}
 			else {
 
                 filereader.Close();
@@ -98,7 +100,7 @@ namespace FlowMarkt
 				if(text.IndexOf(" ")!=-1) text=text.Substring(text.IndexOf(" ")+1);
 
 				// reference time
-				referenceTime=System.Convert.ToSingle(text);
+				referenceTime=System.Convert.ToSingle(text.Trim().Split(' ')[0]);
 
 				Console.WriteLine("Channels: {0}\nTimesteps: {1}\n",niZ,timesteps);
 
@@ -114,18 +116,20 @@ namespace FlowMarkt
                 float[] data = new float[niZ * geometry.DimX * geometry.DimY];
 
 				// Read from gridreader and create channels
-                for (int i = 0; i < niZ * geometry.DimX * geometry.DimY; i++)
+                using (gridreader)
                 {
-                    float temp = System.BitConverter.ToSingle(gridreader.ReadBytes(4), 0);
-                    data[i] = temp;
+                    for (int i = 0; i < niZ * geometry.DimX * geometry.DimY; i++)
+                    {
+                        float temp = System.BitConverter.ToSingle(gridreader.ReadBytes(4), 0);
+                        data[i] = temp;
+                    }
                 }
-
-                gridreader.Close();
 
 				// fill channels from buffer
                 for (int i = 0; i < niZ; i++)
                 {
                     ids[i] = createChannel();
+                    if (ids[i] < 0) return false;
                     channels[ids[i]].copyValues(data, niZ, i);
                 }
 
@@ -179,6 +183,7 @@ namespace FlowMarkt
         public int createChannelGeometry(int dimension)
         {
             int new_id = createChannel();
+            if (new_id < 0) return new_id;
 
             float[] alc_data = new float[geometry.GeometryData.Length * 3];
 
@@ -214,6 +219,7 @@ namespace FlowMarkt
         public int createChannelVectorLength(FlowChannel chX, FlowChannel chY, FlowChannel chZ)
         {
             int index = createChannel();
+            if (index < 0) return index;
 
             if (chZ != null)
             {
@@ -303,10 +309,10 @@ namespace FlowMarkt
                 switch (mapping)
                 {
                     case MappingTypes.LinearMinMax:
-                        iData[i] = (iData[i] - groupMinValue) / (groupMaxValue - groupMinValue);
+                        iData[i] = groupMaxValue > groupMinValue ? (iData[i] - groupMinValue) / (groupMaxValue - groupMinValue) : 0f;
                         break;
                     case MappingTypes.LinearCentered:
-                        iData[i] = (iData[i] / (2.0f * groupAbsMax)) + 0.5f;
+                        iData[i] = groupAbsMax > 0 ? (iData[i] / (2.0f * groupAbsMax)) + 0.5f : 0.5f;
                         break;
                     default:
                         throw new ArgumentException("Invalid mapping", "mapping");

@@ -63,7 +63,8 @@ namespace FlowMarkt
  
         private static void _showinstance()
         {
-            m_instance.ShowDialog();
+            using (ProgressForm form = m_instance)
+                form.ShowDialog();
         }
     }
 }

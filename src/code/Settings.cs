@@ -76,11 +76,11 @@ namespace FlowMarkt
             {
                 case CheckState.Checked:
                     panContents.Enabled = true;
-                    m_selected.Add(getUcByIndex(checkedListBox1.SelectedIndex));
+                    m_selected.Add(getUcByIndex(e.Index));
                     break;
                 case CheckState.Unchecked:
                     panContents.Enabled = false;
-                    m_selected.Remove(getUcByIndex(checkedListBox1.SelectedIndex));
+                    m_selected.Remove(getUcByIndex(e.Index));
                     break;
                 default:
                 	break;

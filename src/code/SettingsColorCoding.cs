@@ -21,6 +21,7 @@ namespace FlowMarkt
             {
                 gbSettings.Controls.Remove(rb);
                 rb.CheckedChanged -= rb_CheckedChanged;
+                rb.Dispose();
             }
             m_rbs.Clear();
 

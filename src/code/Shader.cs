@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CSGL12;
 using System.IO;
+using System.Text;
 
 namespace FlowMarkt
 {
@@ -127,13 +128,16 @@ namespace FlowMarkt
 
         private void getLog(int handle)
         {
-            string logBuffer = new String(' ', 8048);
+            StringBuilder logBuffer = new StringBuilder(8048);
 
             int length = 0;
-            this.gl.glGetProgramInfoLog(handle, 8048, ref length, logBuffer);
+            if (handle == program) //link passes the program, compile a shader
+                this.gl.glGetProgramInfoLog(handle, 8048, ref length, logBuffer);
+            else
+                this.gl.glGetShaderInfoLog(handle, 8048, ref length, logBuffer);
 
             if (length > 0)
-                Console.Write("logBuffer");
+                Console.Write(logBuffer);
         }
     }
 }

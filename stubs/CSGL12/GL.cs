@@ -87,6 +87,7 @@ namespace CSGL12
             [DllImport(Lib)] public static extern int glGetAttribLocation(int program, string name);
             [DllImport(Lib)] public static extern int glGetError();
             [DllImport(Lib)] public static extern void glGetProgramInfoLog(int program, int bufSize, ref int length, StringBuilder infoLog);
+            [DllImport(Lib)] public static extern void glGetShaderInfoLog(int shader, int bufSize, ref int length, StringBuilder infoLog);
             [DllImport(Lib)] public static extern void glGetProgramiv(int program, int pname, int[] parameters);
             [DllImport(Lib)] public static extern void glGetShaderiv(int shader, int pname, int[] parameters);
             [DllImport(Lib)] public static extern int glGetUniformLocation(int program, string name);
@@ -140,6 +141,8 @@ namespace CSGL12
         public int glGetUniformLocation(int program, string name) { return Native.glGetUniformLocation(program, name); }
         public void glGetProgramiv(int program, int pname, int[] parameters) { Native.glGetProgramiv(program, pname, parameters); }
         public void glGetShaderiv(int shader, int pname, int[] parameters) { Native.glGetShaderiv(shader, pname, parameters); }
+        public void glGetProgramInfoLog(int program, int bufSize, ref int length, StringBuilder infoLog) { Native.glGetProgramInfoLog(program, bufSize, ref length, infoLog); }
+        public void glGetShaderInfoLog(int shader, int bufSize, ref int length, StringBuilder infoLog) { Native.glGetShaderInfoLog(shader, bufSize, ref length, infoLog); }
         public void glLineWidth(float width) { Native.glLineWidth(width); }
         public void glLinkProgram(int program) { Native.glLinkProgram(program); }
         public void glLoadIdentity() { Native.glLoadIdentity(); }
@@ -162,14 +165,6 @@ namespace CSGL12
         public void glUseProgram(int program) { Native.glUseProgram(program); }
         public void glVertex3f(float x, float y, float z) { Native.glVertex3f(x, y, z); }
         public void glViewport(int x, int y, int width, int height) { Native.glViewport(x, y, width, height); }
-
-        /// <summary>
-        /// The info log goes into a buffer of its own: the caller's string can't take it.
-        /// </summary>
-        public void glGetProgramInfoLog(int program, int bufSize, ref int length, string infoLog)
-        {
-            Native.glGetProgramInfoLog(program, bufSize, ref length, new StringBuilder(bufSize));
-        }
 
         /// <summary>
         /// Shows the back buffer of the X window hdc (glXSwapBuffers).

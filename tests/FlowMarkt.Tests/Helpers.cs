@@ -219,10 +219,11 @@ namespace FlowMarkt.Tests
         /// <param name="xs">x of each grid column</param>
         /// <param name="ys">y of each grid row</param>
         /// <param name="vertex">vx, vy, vz and the extra channels at (x, y)</param>
-        public static string write(float[] xs, float[] ys, int channels, Func<float, float, float[]> vertex, int dimZ = 1)
+        /// <param name="time">the header's last fields</param>
+        public static string write(float[] xs, float[] ys, int channels, Func<float, float, float[]> vertex, int dimZ = 1, string time = "0")
         {
             string baseName = Path.Combine(folder, Guid.NewGuid().ToString("N"));
-            string header = ("SN4DB " + xs.Length + " " + ys.Length + " " + dimZ + " " + channels + " 1 0").PadRight(40, '\0');
+            string header = ("SN4DB " + xs.Length + " " + ys.Length + " " + dimZ + " " + channels + " 1 " + time).PadRight(40, '\0');
             using (BinaryWriter gri = new BinaryWriter(File.Create(baseName + ".gri")))
             using (BinaryWriter dat = new BinaryWriter(File.Create(baseName + ".00000.dat")))
             {
@@ -242,11 +243,19 @@ namespace FlowMarkt.Tests
         /// 20 x 15 vertices over 2.01 x 1.33, spacing alternating 0.12 and 0.09 in x, 0.09 and 0.1 in y,
         /// a flow rotating about the middle (1.005, 0.665) and one extra channel x².
         /// </summary>
-        public static string rotating(int dimZ = 1)
+        public static string rotating(int dimZ = 1, string time = "0")
         {
             float[] xs = Enumerable.Range(0, 20).Select(i => 0.105f * i + (i % 2 == 1 ? 0.015f : 0f)).ToArray();
             float[] ys = Enumerable.Range(0, 15).Select(j => 0.095f * j - (j % 2 == 1 ? 0.005f : 0f)).ToArray();
-            return write(xs, ys, 1, (x, y) => new float[] { -(y - 0.665f), x - 1.005f, 0f, x * x }, dimZ);
+            return write(xs, ys, 1, (x, y) => new float[] { -(y - 0.665f), x - 1.005f, 0f, x * x }, dimZ, time);
+        }
+
+        /// <summary>
+        /// 2 x 2 vertices, everything zero, with the given number of extra channels.
+        /// </summary>
+        public static string withChannels(int channels)
+        {
+            return write(new[] { 0f, 1f }, new[] { 0f, 1f }, channels, (x, y) => new float[3 + channels]);
         }
     }
 }

@@ -34,6 +34,7 @@ namespace FlowMarkt.Tests
                 Assert.Equal(1f, magnitude[0], 3);
                 Assert.Equal(magnitude[50 * 100 + 5], magnitude[5 * 100 + 50], 3);
                 Assert.NotEmpty(Reach.field<Streamlines>(program.Renderlogic, "streamlinesEuler").StreamlineArray);
+                Assert.Equal(100, Reach.field<int>(program.Renderlogic, "dataWidth"));
 
                 Assert.True(program.Settings.Visible);
                 program.Settings.Close();
@@ -254,7 +255,8 @@ namespace FlowMarkt.Tests
         {
             using (RunningProgram program = new RunningProgram())
             {
-                Reach.answer(() => Reach.field<ToolStripMenuItem>(program.Form, "mitOpen").PerformClick(), DataSet.rotating());
+                // a header may hold further fields after the time
+                Reach.answer(() => Reach.field<ToolStripMenuItem>(program.Form, "mitOpen").PerformClick(), DataSet.rotating(time: "0 1"));
                 Texture2Drgb velocity = Reach.field<Texture2Drgb>(program.Renderlogic, "velocityTex");
                 Assert.Equal(new[] { 44, 29 }, new[] { velocity.Width, velocity.Height });
                 program.layer(2, true);
@@ -264,19 +266,25 @@ namespace FlowMarkt.Tests
                 Assert.True(Shot.white(shot.at(field.Left + field.Width / 2, field.Top + field.Height / 2)));
                 Assert.True(dark(shot.at(field.Left + 2, field.Top + field.Height / 2)));
 
-                TextWriter console = Console.Out;
-                StringWriter output = new StringWriter();
-                Console.SetOut(output);
-                try
+                // not 2D, more channels than the slots left after loading, no simulation file
+                string lone = DataSet.rotating();
+                File.Delete(lone.Replace(".gri", ".00000.dat"));
+                foreach (string bad in new[] { DataSet.rotating(dimZ: 2), DataSet.withChannels(11), lone })
                 {
-                    program.Renderlogic.loadData(DataSet.rotating(dimZ: 2), 256);
+                    TextWriter console = Console.Out;
+                    StringWriter output = new StringWriter();
+                    Console.SetOut(output);
+                    try
+                    {
+                        program.Renderlogic.loadData(bad, 256);
+                    }
+                    finally
+                    {
+                        Console.SetOut(console);
+                    }
+                    Assert.Contains("Could not load file", output.ToString());
+                    Assert.True(program.screen().sameAs(shot));
                 }
-                finally
-                {
-                    Console.SetOut(console);
-                }
-                Assert.Contains("Could not load file", output.ToString());
-                Assert.True(program.screen().sameAs(shot));
             }
         }
 
@@ -311,6 +319,7 @@ namespace FlowMarkt.Tests
         public void flowDataAndFlowChannelSampleAndWriteTexturesOfTheDataSet()
         {
             CSGL12.GL gl = new CSGL12.GL(IntPtr.Zero);
+            Assert.False(new FlowData().loadDataset(DataSet.withChannels(14)));
             FlowData flow = new FlowData();
             Assert.True(flow.loadDataset(DataSet.rotating()));
             int gridX = flow.createChannelGeometry(0);

@@ -78,11 +78,11 @@ namespace FlowMarkt {
     }
 
     private float normalizeValue(float val) {
-        return (val - minimum) / (maximum - minimum);
+        return maximum > minimum ? (val - minimum) / (maximum - minimum) : 0f;
     }
 
     private float normalizeValueCentered(float val) {
-        return (val / (2 * absmaximum) + 0.5f);
+        return absmaximum > 0 ? (val / (2 * absmaximum) + 0.5f) : 0.5f;
     }
     
     public float Min { get { return minimum; } }

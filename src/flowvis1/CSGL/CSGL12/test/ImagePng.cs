@@ -35,6 +35,7 @@ namespace FlowMarkt
                     count++;
                 }
             }
+            image.Dispose();
         }
     }
 }
