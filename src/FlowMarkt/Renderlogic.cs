@@ -538,7 +538,7 @@ namespace FlowMarkt
             for (int i = 0; i < vector.Length; i += 3)
             {
                 Vec3 loc = new Vec3(vector[i] - 0.5f, vector[i + 1] - 0.5f, 0);
-                mags[j] = loc.Length() / maxMag;
+                mags[j] = maxMag > 0 ? loc.Length() / maxMag : 0f;
                 j++;
             }
             this.maxMag = maxMag;

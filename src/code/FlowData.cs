@@ -66,13 +66,12 @@ namespace FlowMarkt
 			header=new string(filereader.ReadChars(40));
 
 			// evaluate header
-			if(!geometry.readFromFile(header,filereader)) {
-				filereader.Close();
+			bool isGrid;
+			using(filereader)
+				isGrid=geometry.readFromFile(header,filereader);
+			if(!isGrid)
 				return false;
-			}
 			else {
-
-                filereader.Close();
 
                 int niX,niY,niZ,version;
 				float referenceTime;
