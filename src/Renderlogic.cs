@@ -799,7 +799,7 @@ namespace FlowMarkt
         private void drawPointSprites(Texture2D tex, Vec3 minPos, Vec3 maxPos, int xRes, int yRes, float size)
         {
 
-            if (!arrowPlotShader.Vaild) return;
+            if (!arrowPlotShader.Valid) return;
             gl.glDisable(GL.GL_DEPTH_TEST);
 
             float x = minPos[0] + arrowPlotBorder;
@@ -862,7 +862,7 @@ namespace FlowMarkt
         }
         private void drawStreamlineGlyphs(Texture2D tex, Streamlines streamlines, float size)
         {
-            if (!glyphPlotShader.Vaild) return;
+            if (!glyphPlotShader.Valid) return;
             gl.glDisable(GL.GL_DEPTH_TEST);
             glyphPlotShader.bind();
             int tex2DTex = glyphPlotShader.getUniformLocation("glyphTex");

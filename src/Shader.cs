@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using CSGL12;
 using System.IO;
 using System.Text;
@@ -9,11 +8,11 @@ namespace FlowMarkt
     class Shader
     {
         private GL gl;
-        private bool vaild;
+        private bool valid;
 
-        public bool Vaild
+        public bool Valid
         {
-            get { return vaild; }
+            get { return valid; }
         }
 
         private int vertexShader;
@@ -22,28 +21,24 @@ namespace FlowMarkt
 
         public Shader(string path, GL gl)
         {
-            this.vaild = true;
+            this.valid = true;
             this.gl = gl;
             this.vertexShader = 0;
             this.fragmentShader = 0;
             this.program = 0;
             StreamReader sr = new StreamReader(path + ".vert");
-            List<string> src = new List<string>();
-            List<int> sour = new List<int>();
-            string[] x = new string[1];
-            x[0] = sr.ReadToEnd();
+            string[] source = new string[1];
+            source[0] = sr.ReadToEnd();
             sr.Close();
-            this.vertexShader = compile(GL.GL_VERTEX_SHADER, x);
+            this.vertexShader = compile(GL.GL_VERTEX_SHADER, source);
             Renderlogic.getError(gl);
 
             sr = new StreamReader(path + ".frag");
-            src = new List<string>();
-            sour = new List<int>();
-            x = new string[1];
-            x[0] = sr.ReadToEnd();
+            source = new string[1];
+            source[0] = sr.ReadToEnd();
             sr.Close();
            
-            this.fragmentShader = compile(GL.GL_FRAGMENT_SHADER, x);
+            this.fragmentShader = compile(GL.GL_FRAGMENT_SHADER, source);
 
             link();
 
@@ -65,7 +60,7 @@ namespace FlowMarkt
 
         public void unbind()
         {
-            this.gl.glUseProgram((int)0);	
+            this.gl.glUseProgram(0);	
         }
 
         public int getAttributeLocation(String name)
@@ -95,7 +90,7 @@ namespace FlowMarkt
                 this.gl.glDeleteShader(handle);
                 handle = 0;
                 Console.WriteLine("Shader compilation failed");
-                vaild = false;
+                valid = false;
             }
 
             Renderlogic.getError(gl);
@@ -121,7 +116,7 @@ namespace FlowMarkt
                 this.gl.glDeleteProgram(program);
                 program = 0;
                 Console.WriteLine("Program linking failed");
-                vaild = false;
+                valid = false;
             }
             Renderlogic.getError(gl);
         }
