@@ -83,24 +83,24 @@ namespace FlowMarkt
         }
 
         protected virtual void setTexParameter() {
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, (int)CSGL12.GL.GL_LINEAR);
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, (int)CSGL12.GL.GL_LINEAR);
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_WRAP_S, (int)CSGL12.GL.GL_CLAMP_TO_EDGE);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, CSGL12.GL.GL_LINEAR);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, CSGL12.GL.GL_LINEAR);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_WRAP_S, CSGL12.GL.GL_CLAMP_TO_EDGE);
         }
 		
 		public void setLinear() 
 		{
 			bind();
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, (int)CSGL12.GL.GL_LINEAR);
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, (int)CSGL12.GL.GL_LINEAR);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, CSGL12.GL.GL_LINEAR);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, CSGL12.GL.GL_LINEAR);
 			unbind();
         }
 		
 		public void setNearest()
 		{
 			bind();
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, (int)CSGL12.GL.GL_NEAREST);
-            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, (int)CSGL12.GL.GL_NEAREST);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MIN_FILTER, CSGL12.GL.GL_NEAREST);
+            gl.glTexParameteri(CSGL12.GL.GL_TEXTURE_1D, CSGL12.GL.GL_TEXTURE_MAG_FILTER, CSGL12.GL.GL_NEAREST);
 			unbind();
         }
 

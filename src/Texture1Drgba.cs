@@ -10,7 +10,7 @@ namespace FlowMarkt
             float[] tmp = new float[actualWidth * 4]; // Is initialized with zeros at creation
             for (int i = 0; i < tmp.Length; i++)
                 tmp[i] = 0.0f;
-            gl.glTexImage1D(CSGL12.GL.GL_TEXTURE_1D, 0, (int)CSGL12.GL.GL_RGBA, (int)actualWidth, 0, CSGL12.GL.GL_RGBA, CSGL12.GL.GL_FLOAT, tmp);    
+            gl.glTexImage1D(CSGL12.GL.GL_TEXTURE_1D, 0, CSGL12.GL.GL_RGBA, actualWidth, 0, CSGL12.GL.GL_RGBA, CSGL12.GL.GL_FLOAT, tmp);    
             gl.glTexSubImage1D(CSGL12.GL.GL_TEXTURE_1D, 0, 0, width, CSGL12.GL.GL_RGBA, CSGL12.GL.GL_FLOAT, data);
     }
 

@@ -4,7 +4,7 @@ using CSGL12;
 namespace FlowMarkt
 {
     /// <summary>
-    /// Steht f黵 die lokale und GPU-Repr肱entation von texturierten Oberfl鋍hen
+    /// Steht für die lokale und GPU-Repräsentation von texturierten Oberflächen
     /// </summary>
     public abstract class Texture2D
     {
@@ -113,7 +113,7 @@ namespace FlowMarkt
         }
 
         /// <summary>
-        /// L鰏scht die Texture
+        /// Löscht die Texture
         /// </summary>
         public void delete()
         {
@@ -191,7 +191,7 @@ namespace FlowMarkt
         }
 
         /// <summary>
-        /// Get nächste 2er・otenz von Value
+        /// Get nächste 2er-Potenz von Value
         /// </summary>
         public static int getNextPowerOfTwo(int value)
         {
@@ -222,7 +222,7 @@ namespace FlowMarkt
 
             // Speicher auf GPU mit Nullen
             gl.glTexImage2D(GL.GL_TEXTURE_2D, 0, GL.GL_RGB, actualWidth, actualHeight, 0, GL.GL_RGB, GL.GL_FLOAT, blankImage);
-            // Bereich au・erhalb wird beim Sampling ignoriert - sonst staendig Nullen
+            // Bereich außerhalb wird beim Sampling ignoriert - sonst staendig Nullen
             gl.glTexSubImage2D(GL.GL_TEXTURE_2D, 0, 0, 0, width, height, GL.GL_RGB, GL.GL_FLOAT, data);
         }
     }

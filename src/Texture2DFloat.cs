@@ -9,9 +9,9 @@ namespace FlowMarkt
 	public class Texture2DFloat : Texture2D
 	{
 		protected override void setupTexture() {
-			float[] bla = new float[actualWidth*actualHeight];
-			for(int i=0; i<bla.Length; i++) bla[i] = 0;
-			gl.glTexImage2D(GL.GL_TEXTURE_2D, 0, GL.GL_LUMINANCE, actualWidth, actualHeight, 0, GL.GL_LUMINANCE, GL.GL_FLOAT, bla);
+			float[] blankImage = new float[actualWidth*actualHeight];
+			for(int i=0; i<blankImage.Length; i++) blankImage[i] = 0;
+			gl.glTexImage2D(GL.GL_TEXTURE_2D, 0, GL.GL_LUMINANCE, actualWidth, actualHeight, 0, GL.GL_LUMINANCE, GL.GL_FLOAT, blankImage);
 			gl.glTexSubImage2D(GL.GL_TEXTURE_2D, 0, 0, 0, width, height, GL.GL_LUMINANCE, GL.GL_FLOAT, data);
 		}
 

@@ -5,9 +5,9 @@ namespace FlowMarkt
 	class Texture2Drgba : Texture2D
 	{
 		protected override void setupTexture() {
-			float[] bla = new float[actualWidth*actualHeight*4];
-			for(int i=0; i<bla.Length; i++) bla[i] = 0;
-			gl.glTexImage2D(GL.GL_TEXTURE_2D, 0, GL.GL_RGBA, actualWidth, actualHeight, 0, GL.GL_RGBA, GL.GL_FLOAT, bla);
+			float[] blankImage = new float[actualWidth*actualHeight*4];
+			for(int i=0; i<blankImage.Length; i++) blankImage[i] = 0;
+			gl.glTexImage2D(GL.GL_TEXTURE_2D, 0, GL.GL_RGBA, actualWidth, actualHeight, 0, GL.GL_RGBA, GL.GL_FLOAT, blankImage);
 			gl.glTexSubImage2D(GL.GL_TEXTURE_2D, 0, 0, 0, width, height, GL.GL_RGBA, GL.GL_FLOAT, data);
 		}
 
