@@ -45,8 +45,8 @@ namespace FlowMarkt
 		/// <returns>True if loading succeeded</returns>
         public bool loadDataset(string filename)
         {
-			BinaryReader filereader=null;
-            BinaryReader gridreader=null;
+			BinaryReader gridreader=null;
+            BinaryReader simreader=null;
 
 			// keep the full header for later use
 			string header;
@@ -60,20 +60,20 @@ namespace FlowMarkt
 			// First step: load the geometry
 			string gridfile=filename+".gri";
 			Console.WriteLine("- Loading grid file '"+gridfile+"' ... ");
-			filereader = new BinaryReader(File.OpenRead(gridfile));
+			gridreader = new BinaryReader(File.OpenRead(gridfile));
 
 			// read grid file
-			header=new string(filereader.ReadChars(40));
+			header=new string(gridreader.ReadChars(40));
 
 			// evaluate header
 			bool isGrid;
-			using(filereader)
-				isGrid=geometry.readFromFile(header,filereader);
+			using(gridreader)
+				isGrid=geometry.readFromFile(header,gridreader);
 			if(!isGrid)
 				return false;
 			else {
 
-                int niX,niY,niZ,version;
+                int niX,niY,niZ;
 				float referenceTime;
 
 				// find text part: 200 CSSWT DATASET DESCRIPTOR t-ni x-ni y-ni z-ni timesteps times version ...
@@ -106,7 +106,7 @@ namespace FlowMarkt
 				// Second step: load the first simulation file
 				string simfile=filename+".00000.dat";
 				Console.WriteLine("- Loading grid file '"+simfile+"' ... ");
-				gridreader = new BinaryReader(File.OpenRead(simfile));
+				simreader = new BinaryReader(File.OpenRead(simfile));
 
 				// Add three more channels for positions
 				niZ=niZ+3;
@@ -114,13 +114,12 @@ namespace FlowMarkt
                 int[] ids = new int[niZ];
                 float[] data = new float[niZ * geometry.DimX * geometry.DimY];
 
-				// Read from gridreader and create channels
-                using (gridreader)
+				// Read from simreader and create channels
+                using (simreader)
                 {
                     for (int i = 0; i < niZ * geometry.DimX * geometry.DimY; i++)
                     {
-                        float temp = System.BitConverter.ToSingle(gridreader.ReadBytes(4), 0);
-                        data[i] = temp;
+                        data[i] = System.BitConverter.ToSingle(simreader.ReadBytes(4), 0);
                     }
                 }
 
