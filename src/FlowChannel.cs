@@ -20,7 +20,7 @@ namespace FlowMarkt {
       // Init all values to 0.0f
       values = new float[geom.DimX * geom.DimY];
       
-      minimum = float.MaxValue;;
+      minimum = float.MaxValue;
       maximum = float.MinValue;
       absmaximum = float.MinValue;
 

@@ -22,16 +22,16 @@ namespace FlowMarkt
             int count = 0;
             for (int i = 0; i < height; i++) {
                 for (int j = 0; j < width; j++) {
-                    rawData[count] = (float)(image.GetPixel(j, i).R) / 255.0f;
+                    rawData[count] = image.GetPixel(j, i).R / 255.0f;
                     count++;
 
-                    rawData[count] = (float)(image.GetPixel(j, i).G) / 255.0f;
+                    rawData[count] = image.GetPixel(j, i).G / 255.0f;
                     count++;
 
-                    rawData[count] = (float)(image.GetPixel(j, i).B) / 255.0f;
+                    rawData[count] = image.GetPixel(j, i).B / 255.0f;
                     count++;
 
-                    rawData[count] = (float)(image.GetPixel(j, i).A) / 255.0f;
+                    rawData[count] = image.GetPixel(j, i).A / 255.0f;
                     count++;
                 }
             }

@@ -208,8 +208,8 @@ namespace FlowMarkt
             {
                 int diffX = initPos[0] - e.X;
                 int diffY = initPos[1] - e.Y;
-                orthoTransX = lastTransPos[0] + (float)diffX * transScale;
-                orthoTransY = lastTransPos[1] - (float)diffY * transScale;
+                orthoTransX = lastTransPos[0] + diffX * transScale;
+                orthoTransY = lastTransPos[1] - diffY * transScale;
             }
         }
 
@@ -585,7 +585,7 @@ namespace FlowMarkt
             gl.glPushMatrix();
             gl.glLoadIdentity();
 
-            drawFloatWithTFQuadGLSL(colorCodingTextures[activeChannel], colorCodingTransTex, colorCodingZDepth); ;
+            drawFloatWithTFQuadGLSL(colorCodingTextures[activeChannel], colorCodingTransTex, colorCodingZDepth);
 
             gl.glPopMatrix();
         }
@@ -598,7 +598,7 @@ namespace FlowMarkt
             gl.glPushMatrix();
             gl.glLoadIdentity();
 
-            drawFloatWithTFQuadGLSL(velocityMagTex, velocityMagTransTex, velocityMagZDepth); ;
+            drawFloatWithTFQuadGLSL(velocityMagTex, velocityMagTransTex, velocityMagZDepth);
 
             gl.glPopMatrix();
         }
@@ -808,8 +808,8 @@ namespace FlowMarkt
             float w = maxPos[0] - arrowPlotBorder - x;
             float h = maxPos[1] - arrowPlotBorder - y;
 
-            float xStep = w / (float)xRes;
-            float yStep = h / (float)yRes;
+            float xStep = w / xRes;
+            float yStep = h / yRes;
 
             float xTexBorder = arrowPlotBorder / w;
             float yTexBorder = arrowPlotBorder / h;

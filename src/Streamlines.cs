@@ -370,12 +370,6 @@ namespace FlowMarkt
 
 		public Vec3[] getRandPoints(int n){
 
-			DateTime time = System.DateTime.Now;
-
-			float minutes = time.Minute;
-			float seconds = time.Second;
-			float hour = time.Hour;
-
 			Vec3[] points = new Vec3[n];
 
 			for (int i = 0; i < points.Length; i++) points [i] = new Vec3 ((float)rand.NextDouble(), (float)rand.NextDouble(), 0);

@@ -345,7 +345,7 @@ namespace FlowMarkt {
             }
             if (snapp == null) return null;
             if (minDist < 0.1)
-                return (double)snapp;
+                return snapp;
             else
                 return null;
         }
@@ -535,7 +535,6 @@ namespace FlowMarkt {
                 throw new ArgumentOutOfRangeException("Length muss mindesten 2 sein");
             if (Mode != InterpolateMode.Linear)
                 throw new ArgumentException("Keine Unterstützung anderer Modi als InterpolateMode.Linear");
-            SortedList<double, Color> tfdata = transp.getTransferData();
             float[] rgbaVals = new float[Length * 4];
             KeyValuePair<double, Color>? last = null;
             foreach (var pair in transp.getTransferData())
@@ -589,7 +588,6 @@ namespace FlowMarkt {
             br2.Dispose();
 
 
-            SortedList<double, Color> tfdata = transp.getTransferData();
             KeyValuePair<double, Color>? last = null;
             foreach (var pair in transp.getTransferData())
             {
